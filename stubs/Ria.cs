@@ -136,14 +136,15 @@ namespace System.Windows.Ria.Data {
         // Loads synchronously; the composed query's operators run over the rows the service
         // returned, which then merge into the lists (only KeepCurrentValues exists).
         protected void Load(string queryName, IDictionary<string, object> parameters, IQueryable query, MergeOption mergeOption, object userState) {
-            IEnumerable<Entity> loaded = this.domainClient.Query(queryName, this.Entities.EntityTypes);
+            var entities = this.domainClient.Query(queryName, this.Entities.EntityTypes);
+            IEnumerable<Entity> loaded = entities;
             if (query != null) {
-                var rows = Array.CreateInstance(query.ElementType, loaded.Count());
-                Array.Copy(loaded.ToArray(), rows, rows.Length);
+                var rows = Array.CreateInstance(query.ElementType, entities.Length);
+                entities.CopyTo(rows, 0);
                 var root = rows.AsQueryable();
                 loaded = root.Provider.CreateQuery(new Rebase(root).Visit(query.Expression)).Cast<Entity>();
             }
-            foreach (var entity in loaded.ToList()) {
+            foreach (var entity in loaded) {
                 this.Entities.GetEntityList(entity.GetType()).Merge(entity);
             }
         }
