@@ -65,12 +65,12 @@ namespace SilverlightApplication1 {
                 } else {
                     // The header names Customer's members; an empty cell is null.
                     var lines = File.ReadAllLines(customersFile).Where(l => l != "").ToArray();
-                    var header = lines[0].Split('\t');
+                    var members = lines[0].Split('\t').Select(typeof(Customer).GetProperty).ToArray();
                     var customers = lines.Skip(1).Select(line => {
                         var customer = new Customer();
                         var cells = line.Split('\t');
-                        for (int i = 0; i < header.Length; i++) {
-                            typeof(Customer).GetProperty(header[i]).SetValue(customer, cells[i] == "" ? null : cells[i]);
+                        for (int i = 0; i < members.Length; i++) {
+                            members[i].SetValue(customer, cells[i] == "" ? null : cells[i]);
                         }
                         return (Entity)customer;
                     }).ToArray();
